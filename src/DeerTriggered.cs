@@ -24,7 +24,7 @@ public class DeerTriggered : MonoBehaviour {
 		}
 	}
 
-	void OntriggerExit ()
+	void OnTriggerExit ()
 	{
 		time = 0;
 	}

@@ -202,6 +202,7 @@ public class GameManagerScript : MonoBehaviour
     {
         actionCam.SetActive(true);
         Time.timeScale = 1;
+        LevelManager.levelsActivated = true;
     }
 
     public void closePanel(GameObject ths)

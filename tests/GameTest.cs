@@ -1,0 +1,42 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from a reset stand-in, seeded, with the example's scenes.</summary>
+public abstract class GameTest
+{
+	protected GameTest()
+	{
+		Engine.Reset(1);
+		Scenes.Register();
+	}
+
+	protected static GameObject O(string name) { return Scenes.Named(name); }
+	protected static T C<T>(string name) where T : class { return O(name).GetComponent<T>(); }
+	protected static int Printed(string line) { return Engine.Output.Count(l => l == line); }
+	protected static bool Active(string name) { return O(name).activeInHierarchy; }
+	protected static float Health { get { return GameObject.FindWithTag("Player").GetComponent<SelfDamage>().health; } }
+	protected static GameManagerScript Manager { get { return GameManagerScript.Instance; } }
+
+	/// <summary>Opens level n's scene with the rifle picked, after its first frame.</summary>
+	protected static void Level(int n, int sniper = 1)
+	{
+		PlayerPrefs.SetInt("StartDeerlevel", n);
+		PlayerPrefs.SetInt("Sniper", sniper);
+		SceneManager.LoadScene("Forest_Scene");
+		Engine.Frame();
+	}
+
+	/// <summary>Level n after the briefing's Play button.</summary>
+	protected static void Play(int n, int sniper = 1)
+	{
+		Level(n, sniper);
+		Manager.InstructionPlay();
+		Engine.Frame();
+	}
+
+	protected static void Move(string name, float x, float y, float z) { O(name).transform.position = new Vector3(x, y, z); }
+}
