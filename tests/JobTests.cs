@@ -254,6 +254,7 @@ public class JobTests : GameTest
 		Move("Sniper1", bear.x, 1.5f, bear.z - 12);
 		Engine.Run(3.5f);
 		Assert.Equal(new[] { "roar", "bite", "bite" }, C<AudioSource>("Bear15").played);
+		Assert.True(C<Animation>("Bear15").IsPlaying("attack2"));
 		Assert.Equal(60, Health);
 	}
 
@@ -264,6 +265,7 @@ public class JobTests : GameTest
 		Move("Sniper1", -4, 1.5f, 38);
 		Engine.Run(3.5f);
 		Assert.Equal(new[] { "roar", "bite", "bite" }, C<AudioSource>("Lion4_0").played);
+		Assert.True(C<Animation>("Lion4_0").IsPlaying("attack2"));
 		Assert.Equal(60, Health);
 	}
 
