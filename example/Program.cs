@@ -89,15 +89,17 @@ public static class Program
 		return type == typeof(GameObject) ? o : o.GetComponent(type);
 	}
 
-	/// <summary>A public field of a component: an inspector value or a control that the scripts
-	/// read.</summary>
+	/// <summary>A public field or property of a component: an inspector value or a control that
+	/// the scripts read.</summary>
 	static void Set(GameObject o, string field, string value)
 	{
 		foreach (Component c in o.GetComponents<Component>())
 		{
 			FieldInfo f = c.GetType().GetField(field);
-			if (f == null) continue;
-			f.SetValue(c, Convert.ChangeType(value, f.FieldType));
+			PropertyInfo p = c.GetType().GetProperty(field);
+			if (f != null) f.SetValue(c, Convert.ChangeType(value, f.FieldType));
+			else if (p != null && p.CanWrite) p.SetValue(c, Convert.ChangeType(value, p.PropertyType));
+			else continue;
 			return;
 		}
 		Console.WriteLine("no field " + field + " on " + o.name);
@@ -111,7 +113,8 @@ public static class Program
 			Type t = c.GetType();
 			var members = t.GetFields(Declared).Select(f => f.Name + "=" + Text(f.GetValue(c)))
 				.Concat(t.GetProperties(Declared).Where(p => p.GetIndexParameters().Length == 0).Select(p => p.Name + "=" + Text(p.GetValue(c))));
-			Console.WriteLine("  " + t.Name + ": " + string.Join(", ", members));
+			bool off = c is Behaviour && !((Behaviour)c).enabled;
+			Console.WriteLine("  " + t.Name + (off ? " (disabled)" : "") + ": " + string.Join(", ", members));
 		}
 	}
 

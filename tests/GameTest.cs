@@ -38,5 +38,15 @@ public abstract class GameTest
 		Engine.Frame();
 	}
 
+	/// <summary>Level 3 with Wolf1, a Target, standing idle inside the prey deer's trigger.</summary>
+	protected static void IdleWolfInThePreysTrigger()
+	{
+		Play(3);
+		WolfMovement wolf = C<WolfMovement>("Wolf1");
+		wolf.prey = false;
+		wolf.idle = true;
+		Move("Wolf1", 24, 0, 70);
+	}
+
 	protected static void Move(string name, float x, float y, float z) { O(name).transform.position = new Vector3(x, y, z); }
 }

@@ -320,11 +320,7 @@ public class JobTests : GameTest
 	[Fact]
 	public void Job21_DeerUnderAttack()
 	{
-		Play(3);
-		WolfMovement wolf = C<WolfMovement>("Wolf1");
-		wolf.prey = false;
-		wolf.idle = true;
-		Move("Wolf1", 24, 0, 70);
+		IdleWolfInThePreysTrigger();
 		Engine.Run(4.8f);
 		Assert.False(Active("GameOverPanel"));
 		Engine.Run(0.3f);

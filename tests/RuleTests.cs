@@ -131,11 +131,7 @@ public class RuleTests : GameTest
 	[Fact]
 	public void DeerTriggered_StartsAgainWhenTheTargetLeaves()
 	{
-		Play(3);
-		WolfMovement wolf = C<WolfMovement>("Wolf1");
-		wolf.prey = false;
-		wolf.idle = true;
-		Move("Wolf1", 24, 0, 70);
+		IdleWolfInThePreysTrigger();
 		Engine.Run(3);
 		Move("Wolf1", 34, 0, 70);
 		Engine.Frame();
