@@ -121,8 +121,9 @@ public static class Scenes
 		levels.level = Enumerable.Range(1, 15).Select(i => Make("Level" + i, Vector3.zero, null, "Untagged", false)).ToArray();
 		FillLevels(levels.level);
 
-		With<GUITexture>(Make("SceneFader", Vector3.zero));
-		With<SceneFadeInOut>(Named("SceneFader"));
+		GameObject fader = Make("SceneFader", Vector3.zero);
+		With<GUITexture>(fader);
+		With<SceneFadeInOut>(fader);
 		With<GunTOuch>(Make("GunTouch", Vector3.zero)).speed = 1;
 		With<MarkerGroup>(Make("MarkerGroup", Vector3.zero));
 		With<AnimalSpawner>(Make("AnimalSpawner", Vector3.zero));
@@ -163,8 +164,9 @@ public static class Scenes
 		foreach (int n in new[] { 4, 8, 12 })
 			for (int i = 0; i < 3; i++) Predator<LoinMovement>(level[n - 1], "Lion" + n + "_" + i, wayPoints[i] + new Vector3(-4, -0.5f, 0));
 
-		Make("EscapeZone", wayPoints[1], level[6]).AddComponent<GameOverTrigger>();
-		Box(Named("EscapeZone"), Vector3.zero, new Vector3(4, 3, 4), true);
+		GameObject escape = Make("EscapeZone", wayPoints[1], level[6]);
+		With<GameOverTrigger>(escape);
+		Box(escape, Vector3.zero, new Vector3(4, 3, 4), true);
 		for (int i = 0; i < 3; i++) Deer(level[6], "RunningDeer" + i, new Vector3(-10 - 4 * i, 0, 40), true);
 
 		for (int i = 0; i < 3; i++) Predator<AnimalMovement>(level[10], "Beast" + i, wayPoints[i] + new Vector3(4, -0.5f, 4)).wild = i < 2;
@@ -172,7 +174,7 @@ public static class Scenes
 
 		GameObject release = Make("ReleaseZone", wayPoints[1], level[13]);
 		Box(release, Vector3.zero, new Vector3(4, 3, 4), true);
-		release.AddComponent<GameOverTrigger10>().deers = Enumerable.Range(0, 5)
+		With<GameOverTrigger10>(release).deers = Enumerable.Range(0, 5)
 			.Select(i => Deer(level[13], "ReleasedDeer" + i, new Vector3(-30 - 4 * i, 0, 30), true, i == 0)).ToArray();
 
 		Predator<WolfMovement>(level[14], "Wolf15", wayPoints[0] + new Vector3(-4, -0.5f, 0));

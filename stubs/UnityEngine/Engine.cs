@@ -60,11 +60,8 @@ namespace UnityEngine
 		/// where they start.</summary>
 		public static void Reset(int seed = 1)
 		{
-			foreach (GameObject o in objects) o.destroyed = true;
-			objects.Clear();
+			DropScene();
 			destroyQueue.Clear();
-			invokes.Clear();
-			Physics.contacts.Clear();
 			Output.Clear();
 			Prefs.Clear();
 			Input.Clear();
@@ -93,13 +90,19 @@ namespace UnityEngine
 				Log("Error: Scene '" + name + "' couldn't be loaded: it is not registered");
 				return;
 			}
+			DropScene();
+			activeScene = name;
+			Log("Scene loaded: " + name);
+			build();
+		}
+
+		/// <summary>Destroys every object of the scene, with its pending invokes and contacts.</summary>
+		static void DropScene()
+		{
 			foreach (GameObject o in objects) o.destroyed = true;
 			objects.Clear();
 			invokes.Clear();
 			Physics.contacts.Clear();
-			activeScene = name;
-			Log("Scene loaded: " + name);
-			build();
 		}
 
 		/// <summary>Runs frames for the given number of seconds.</summary>
