@@ -49,7 +49,7 @@ public static class Program
 			case "gizmos 0": Engine.DrawGizmos(); break;
 			case "show 0":
 				Console.WriteLine("scene " + SceneManager.GetActiveScene().name + ", timeScale " + Time.timeScale + ", prefs "
-					+ string.Join(" ", Engine.Prefs.Select(p => p.Key + "=" + p.Value)) + ", deers " + LevelManager.deers + ", timeLeft " + Timer.timeLeft.ToString("F1"));
+					+ string.Join(" ", Engine.Prefs.Select(p => p.Key + "=" + p.Value)) + ", deers " + LevelManager.deers + ", timeLeft " + Timer.timeLeft.ToString("F1") + ", volume " + AudioListener.volume);
 				break;
 			case "show 1": Show(Find(w[1])); break;
 			case "set 3": Set(Find(w[1]), w[2], w[3]); break;

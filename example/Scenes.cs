@@ -118,6 +118,7 @@ public static class Scenes
 		levels.Sniper2 = rifles[1];
 		levels.Sniper3 = rifles[2];
 		levels.Sniper4 = rifles[3];
+		levels.finalSniper = rifles[0];
 		levels.level = Enumerable.Range(1, 15).Select(i => Make("Level" + i, Vector3.zero, null, "Untagged", false)).ToArray();
 		FillLevels(levels.level);
 

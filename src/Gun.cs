@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The rifle: while Zooming, its camera takes the field of view of the current zoom step, else the
-/// one it had at Start. The crosshair shows while showCrosshairImg is true.
+/// one it had at Start. The crosshair shows while showCrosshairImg is true; Start sets it again, as
+/// the static flag outlives a scene load.
 /// </summary>
 public class Gun : MonoBehaviour
 {
@@ -19,6 +20,7 @@ public class Gun : MonoBehaviour
 	{
 		cam = GetComponentInChildren<Camera>();
 		normalFOV = cam.fieldOfView;
+		showCrosshairImg = true;
 	}
 
 	void Update ()

@@ -46,6 +46,7 @@ int lvl;
 	{
 	once=false;
 	loadOnce=false;
+	Time.timeScale =1;
 	 // Defaults to level 1 when nothing has been saved yet.
 	 lvl =PlayerPrefs.GetInt ("StartDeerlevel",1);
 	GoogleMobileAdsScript.Instance.RequestInterstitial();
@@ -230,7 +231,7 @@ bool sOnce;
 		GetComponent<TextTyper>().Messenger("Improve your hunting skills by hunting down three deers with head-shot.");
 		deers = 3;
 		canvas.enabled = true;
-		Timer.timeLeft =timers[8];
+		Timer.timeLeft =timers[9];
 		finalSniper.SetActive(true);
 		finalSniper.transform.position =spawnPoint[9].transform.position;
 		finalSniper.transform.rotation=spawnPoint[9].transform.rotation;

@@ -48,6 +48,8 @@ public class JobTests : GameTest
 		Assert.True(C<MoveJeep>("Pickup").enabled);
 		Engine.Run(3);
 		Assert.Equal("Hunt down four deers by shooting from the moving safari jeep.", C<Text>("BriefingText").text);
+		Level(10);
+		Assert.InRange(Timer.timeLeft, 149, 150);
 	}
 
 	[Fact]
@@ -115,6 +117,13 @@ public class JobTests : GameTest
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(C<Animator>("PauseMenu").GetBool("PauseMenuOff"));
 		Assert.True(Active("ActionCam") && Active("Timer") && Active("Crosshair1"));
+		Engine.PressKey(KeyCode.Escape);
+		Engine.Frame();
+		Manager.Replay();
+		Engine.Frame();
+		Manager.InstructionPlay();
+		Engine.Frame();
+		Assert.True(Active("Crosshair1"));
 	}
 
 	[Fact]
@@ -158,9 +167,13 @@ public class JobTests : GameTest
 		Level(1);
 		Manager.Replay();
 		Assert.Equal(2, Printed("Scene loaded: Forest_Scene"));
+		Engine.PressKey(KeyCode.Escape);
 		Engine.Frame();
 		Manager.Home();
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+		SceneManager.LoadScene("Loading");
+		Engine.Run(2);
+		Assert.Equal("Forest_Scene", SceneManager.GetActiveScene().name);
 		Level(1);
 		Manager.NextLevel();
 		Assert.Equal(2, Printed("Scene loaded: MainMenu"));

@@ -105,7 +105,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { bool value; return bools.TryGetValue(name, out value) && value; }
 	}
