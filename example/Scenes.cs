@@ -214,6 +214,7 @@ public static class Scenes
 		deer.runSpeed = 5;
 		deer.running = running;
 		deer.minDist = 2;
+		deer.DistanceToGround = 1;
 		deer.walkPose = "walk";
 		deer.IdlePose1 = deer.IdlePose2 = "idle";
 		return o;
@@ -229,6 +230,7 @@ public static class Scenes
 		m.moveSpeed = 2f;
 		m.runSpeed = 6f;
 		m.minDist = 2f;
+		m.DistanceToGround = 1f;
 		m.walkPose = "walk";
 		m.IdlePose = new[] { "idle" };
 		m.attackAnimations = new[] { "attack", "attack2" };

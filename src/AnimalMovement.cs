@@ -46,6 +46,7 @@ public class AnimalMovement : MonoBehaviour
 	private float fallvelocity;
 	private CharacterController characterController;
 	private int tempAttack;
+	private int tempIdle;
 	private bool roarOnce;
 	private AudioSource audioSource;
 	private Animation animationComponent;
@@ -83,6 +84,11 @@ public class AnimalMovement : MonoBehaviour
 	//Update Function
 	void Update ()
 	{
+		// A frame that began on the ground ends any fall, so the next fall starts from rest.
+		if(isGrounded)
+		{
+			fallvelocity = 0;
+		}
 
 		Vector3 dist = playerTarget.transform.position - transform.position;
 		if(dist.magnitude <= chaseDistance)
@@ -101,6 +107,7 @@ public class AnimalMovement : MonoBehaviour
 				timethink = Random.Range(100,500);
 				// The integer Random.Range excludes its maximum, so state is 0 (walk) or 1 (rest).
 				state = Random.Range(0,2);
+				tempIdle = Random.Range(0,IdlePose.Length);
 			}
 			else 
 			{
@@ -138,7 +145,7 @@ public class AnimalMovement : MonoBehaviour
 				break;
 			case 1:
 				// IdlePose must hold at least one name or this indexing throws.
-				animationComponent.CrossFade(IdlePose[Random.Range(0,IdlePose.Length)],0.8f);
+				animationComponent.CrossFade(IdlePose[tempIdle],0.8f);
 				moveDirection = Vector3.zero;
 				break;
 			}
@@ -206,6 +213,7 @@ public class AnimalMovement : MonoBehaviour
 						anim[attackAnimations[0]].speed = 0.95f;
 						animationComponent.Play(attackAnimations[0], PlayMode.StopAll);
 						once = true;
+						timer = attackTime;
 						audioSource.PlayOneShot(animalSounds[1]);
 						// The player object must carry a SelfDamage component.
 						playerTarget.GetComponent<SelfDamage>().Damage(playerDamage);
@@ -233,6 +241,7 @@ public class AnimalMovement : MonoBehaviour
 			{
 				// Animals that are not wild flee by running the waypoint route at runSpeed instead
 				// of facing the player.
+				isGrounded = GroundChecking();
 				GetComponentInChildren<Animation>().CrossFade(RunPose,0.3f);
 				Quaternion charloc1 = Quaternion.LookRotation((currWayPoint.position-transform.position).normalized);
 				transform.rotation = Quaternion.Lerp(transform.rotation,charloc1,Time.deltaTime * 5);

@@ -46,6 +46,7 @@ public class AnimalMovementFree : MonoBehaviour
 	private float fallvelocity;
 	private CharacterController characterController;
 	private int tempAttack;
+	private int tempIdle;
 	private bool roarOnce;
 	private AudioSource audioSource;
 	private Animation animationComponent;
@@ -81,6 +82,11 @@ public class AnimalMovementFree : MonoBehaviour
 	//Update Function
 	void Update ()
 	{
+		// A frame that began on the ground ends any fall, so the next fall starts from rest.
+		if(isGrounded)
+		{
+			fallvelocity = 0;
+		}
 
 		Vector3 dist = playerTarget.transform.position - transform.position;
 		if(dist.magnitude <= chaseDistance)
@@ -89,10 +95,14 @@ public class AnimalMovementFree : MonoBehaviour
 		}
 		if(!Attack && !idle && !prey)
 		{
-			// The waypoint is refreshed every frame, with no think timer. state is never re-rolled
-			// here, so the animal keeps walking unless a collision sets it to rest.
+			// The waypoint is refreshed every frame, with no walk or rest plans. The animal keeps
+			// walking, and a collision makes it rest until timethink runs out.
 			currWayPoint = waypointGroup.wayPoints[currWayPointIndex];
 			timethink--;
+			if(timethink <= 0)
+			{
+				state = 0;
+			}
 
 			if(Vector3.Distance(currWayPoint.position,transform.position) <= minDist)
 			{
@@ -123,7 +133,7 @@ public class AnimalMovementFree : MonoBehaviour
 				break;
 			case 1:
 				// IdlePose must hold at least one name or this indexing throws.
-				animationComponent.CrossFade(IdlePose[Random.Range(0,IdlePose.Length)],0.8f);
+				animationComponent.CrossFade(IdlePose[tempIdle],0.8f);
 				moveDirection = Vector3.zero;
 				break;
 			}
@@ -189,6 +199,7 @@ public class AnimalMovementFree : MonoBehaviour
 						anim[attackAnimations[0]].speed = 0.95f;
 						animationComponent.Play(attackAnimations[0], PlayMode.StopAll);
 						once = true;
+						timer = attackTime;
 						audioSource.PlayOneShot(animalSounds[1]);
 						// The player object must carry a SelfDamage component.
 						playerTarget.GetComponent<SelfDamage>().Damage(playerDamage);
@@ -215,6 +226,7 @@ public class AnimalMovementFree : MonoBehaviour
 			else 
 			{
 				// Animals that are not wild flee by running the waypoint route at runSpeed.
+				isGrounded = GroundChecking();
 				GetComponentInChildren<Animation>().CrossFade(RunPose,0.3f);
 				Quaternion charloc1 = Quaternion.LookRotation((currWayPoint.position-transform.position).normalized);
 				transform.rotation = Quaternion.Lerp(transform.rotation,charloc1,Time.deltaTime * 5);
@@ -329,6 +341,8 @@ public class AnimalMovementFree : MonoBehaviour
 		if(hit.transform.tag == "Enivorment" && !Attack)
 		{
 			state = 1;	
+			timethink = Random.Range(100,500);
+			tempIdle = Random.Range(0,IdlePose.Length);
 		}
 		
 	}

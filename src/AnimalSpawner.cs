@@ -30,10 +30,11 @@ public class AnimalSpawner : MonoBehaviour
     private int GetSpawnPoint()
     {
         // Integer Random.Range excludes its maximum, so indices run 0 to Count-2; with 5
-        // waypoints, 0 to 3.
+        // waypoints, 0 to 3. Once every one of them is used, they may all be used again.
+        if (spawnlist.Count >= waypointGroup.wayPoints.Count-1)
+            spawnlist.Clear();
         spawnPoint = Random.Range(0, waypointGroup.wayPoints.Count-1);
-        // Redraws until the index was unused by any earlier spawn, since spawnlist is never
-        // cleared.
+        // Redraws until the index was unused by any earlier spawn since the list was cleared.
         if (spawnlist.Contains(spawnPoint))
             return GetSpawnPoint();
         else

@@ -29,6 +29,7 @@ public class BearMovement : MonoBehaviour
 	public string[] IdlePose;
 	public string[] attackAnimations;
 	int tempAttack = 0;
+	int tempIdle = 0;
 	public string preyAttackAnim;
 	bool roarOnce = false;
 
@@ -86,6 +87,10 @@ public class BearMovement : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
+		// A frame that began on the ground ends any fall, so the next fall starts from rest.
+		if (isGrounded) {
+			fallvelocity = 0;
+		}
 
 		Vector3 targetPosition = playerTarget.transform.position - this.transform.position;
 
@@ -102,6 +107,7 @@ public class BearMovement : MonoBehaviour
                 currWayPoint = waypointGroup.wayPoints[currWayPointIndex];
                 timethink = Random.Range(100, 500);
                 state = Random.Range(0, 2);
+                tempIdle = Random.Range(0, IdlePose.Length);
             }
             else
             {
@@ -141,7 +147,7 @@ public class BearMovement : MonoBehaviour
                     break;
 
                 case 1:
-				animationComponent.CrossFade(IdlePose[Random.Range(0, IdlePose.Length)],0.8f);
+				animationComponent.CrossFade(IdlePose[tempIdle],0.8f);
                         moveDirection = Vector3.zero;
                     break;
             }
@@ -213,6 +219,7 @@ public class BearMovement : MonoBehaviour
 					anim[attackAnimations[0]].speed = 0.95f;
 					animationComponent.Play(attackAnimations[0],PlayMode.StopAll);
 					once = true;
+					timer = attackTime;
 					audioSource.PlayOneShot(loinSounds[1]);	
 					playerTarget.GetComponent<SelfDamage>().Damage(playerDamage);
 

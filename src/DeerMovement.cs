@@ -128,6 +128,10 @@ public class DeerMovement : MonoBehaviour
         {
             fallvelocity -= 90 * GravityMult * Time.deltaTime;
         }
+        else
+        {
+            fallvelocity = 0;
+        }
     }
 
     /// <summary>

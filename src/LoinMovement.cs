@@ -30,6 +30,7 @@ public class LoinMovement : MonoBehaviour
 	public string[] attackAnimations;
 	public string preyAttackAnim;
 	int tempAttack = 0;
+	int tempIdle = 0;
 	bool roarOnce = false;
 
 	public bool idle = false;
@@ -83,6 +84,10 @@ public class LoinMovement : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
+		// A frame that began on the ground ends any fall, so the next fall starts from rest.
+		if (isGrounded) {
+			fallvelocity = 0;
+		}
 
 		Vector3 targetPosition = playerTarget.transform.position - this.transform.position;
 
@@ -99,6 +104,7 @@ public class LoinMovement : MonoBehaviour
                 currWayPoint = waypointGroup.wayPoints[currWayPointIndex];
                 timethink = Random.Range(100, 500);
                 state = Random.Range(0, 2);
+                tempIdle = Random.Range(0, IdlePose.Length);
             }
             else
             {
@@ -138,7 +144,7 @@ public class LoinMovement : MonoBehaviour
                     break;
 
                 case 1:
-				animationComponent.CrossFade(IdlePose[Random.Range(0, IdlePose.Length)],0.8f);
+				animationComponent.CrossFade(IdlePose[tempIdle],0.8f);
                         moveDirection = Vector3.zero;
                     break;
             }
@@ -208,6 +214,7 @@ public class LoinMovement : MonoBehaviour
 					anim[attackAnimations[0]].speed = 0.95f;
 					animationComponent.Play(attackAnimations[0],PlayMode.StopAll);
 					once = true;
+					timer = attackTime;
 					audioSource.PlayOneShot(loinSounds[1]);	
 					playerTarget.GetComponent<SelfDamage>().Damage(playerDamage);
 				}

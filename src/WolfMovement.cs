@@ -357,6 +357,7 @@ Animation anim;
 float fallvelocity;
 CharacterController characterController;
 int tempAttack;
+int tempIdle;
 bool roarOnce;
 AudioSource audioSource;
 Animation animationComponent;
@@ -392,6 +393,11 @@ bool isGrounded;
 	 
 	void Update () 
 	{
+	// A frame that began on the ground ends any fall, so the next fall starts from rest.
+	if(isGrounded)
+		{
+		fallvelocity =0;
+		}
 	// Needs a Player-tagged object at Start. Attack is latched here, and nothing in this class
 	// sets it back to false.
 	float distance =(playerTarget.transform.position-transform.position).magnitude;
@@ -429,6 +435,7 @@ void WallkingAndInsameMovement()
 		currWayPoint = waypointGroup.wayPoints[currWayPointIndex];// set the current way point,
 		timethink = Random.Range(100,500);
 		state =Random.Range(0,2);
+		tempIdle =Random.Range(0,IdlePose.Length);
 		}
 	else
 		{
@@ -464,7 +471,7 @@ void WallkingAndInsameMovement()
 			break;
 						
 			case 1:
-			animationComponent.CrossFade(IdlePose[Random.Range(0,IdlePose.Length)],0.8f);
+			animationComponent.CrossFade(IdlePose[tempIdle],0.8f);
 			moveDirection =Vector3.zero;
 			break;
 			}

@@ -49,4 +49,18 @@ public abstract class GameTest
 	}
 
 	protected static void Move(string name, float x, float y, float z) { O(name).transform.position = new Vector3(x, y, z); }
+
+	/// <summary>Lifts a body 3 units and checks that it lands on the ground, then lifts it again and
+	/// returns how far it sinks on the next frame: 0 when landing ended the first fall.</summary>
+	protected static float SinkAfterASecondLift(string name)
+	{
+		Transform body = O(name).transform;
+		body.position += new Vector3(0, 3, 0);
+		Engine.Run(1);
+		Assert.Equal(0, body.position.y);
+		body.position += new Vector3(0, 3, 0);
+		float lifted = body.position.y;
+		Engine.Frame();
+		return lifted - body.position.y;
+	}
 }

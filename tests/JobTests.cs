@@ -263,9 +263,13 @@ public class JobTests : GameTest
 		Assert.False(Active("BearClaw"));
 		Engine.Run(0.2f);
 		Assert.True(Active("BearClaw"));
+		Assert.Equal(0, SinkAfterASecondLift("Bear15"));
 		Vector3 bear = O("Bear15").transform.position;
-		Move("Sniper1", bear.x, 1.5f, bear.z - 12);
+		Move("Sniper1", bear.x + 12, 1.5f, bear.z);
 		Engine.Run(3.5f);
+		Assert.Equal(new[] { "roar", "bite" }, C<AudioSource>("Bear15").played);
+		Assert.Equal(80, Health);
+		Engine.Run(1.5f);
 		Assert.Equal(new[] { "roar", "bite", "bite" }, C<AudioSource>("Bear15").played);
 		Assert.True(C<Animation>("Bear15").IsPlaying("attack2"));
 		Assert.Equal(60, Health);
@@ -275,8 +279,23 @@ public class JobTests : GameTest
 	public void Job17_Lion()
 	{
 		Play(4);
+		Engine.Frame();
+		LoinMovement lion = C<LoinMovement>("Lion4_0");
+		Animation poses = C<Animation>("Lion4_0");
+		poses.AddClip("idle2", 1, WrapMode.Loop);
+		lion.IdlePose = new[] { "idle", "idle2" };
+		lion.state = 1;
+		lion.timethink = 300;
+		for (int i = 0; i < 30; i++)
+		{
+			Engine.Frame();
+			Assert.True(poses.IsPlaying("idle"));
+		}
 		Move("Sniper1", -4, 1.5f, 38);
 		Engine.Run(3.5f);
+		Assert.Equal(new[] { "roar", "bite" }, C<AudioSource>("Lion4_0").played);
+		Assert.Equal(80, Health);
+		Engine.Run(1.5f);
 		Assert.Equal(new[] { "roar", "bite", "bite" }, C<AudioSource>("Lion4_0").played);
 		Assert.True(C<Animation>("Lion4_0").IsPlaying("attack2"));
 		Assert.Equal(60, Health);
@@ -287,14 +306,19 @@ public class JobTests : GameTest
 	{
 		Play(11);
 		Engine.Frame();
+		Assert.Equal(0, SinkAfterASecondLift("Beast1"));
 		Vector3 start = O("Beast2").transform.position;
 		Move("Sniper1", start.x + 6, 1.5f, start.z + 11);
 		Engine.Run(2);
 		Assert.True(C<Animation>("Beast2").IsPlaying("Run"));
 		Assert.True(Vector3.Distance(start, O("Beast2").transform.position) > 8);
+		Assert.Equal(0, SinkAfterASecondLift("Beast2"));
 		Assert.Equal(100, Health);
 		Move("Sniper1", 4, 1.5f, 42);
 		Engine.Run(3.5f);
+		Assert.Equal(new[] { "roar", "bite" }, C<AudioSource>("Beast0").played);
+		Assert.Equal(80, Health);
+		Engine.Run(1.5f);
 		Assert.Equal(new[] { "roar", "bite", "bite" }, C<AudioSource>("Beast0").played);
 		Assert.Equal(60, Health);
 	}
@@ -312,6 +336,21 @@ public class JobTests : GameTest
 			Assert.True(C<Animation>("FreeBeast15").IsPlaying("walk"));
 		}
 		Assert.True(Vector3.Distance(start, beast.transform.position) > 8);
+		Assert.Equal(0, SinkAfterASecondLift("FreeBeast15"));
+		Move("FreeBeast15", -5, 0, 94);
+		Engine.Run(3);
+		Assert.Equal(1, beast.state);
+		Move("Rock", 100, 0, 0);
+		Engine.Run(17);
+		Assert.Equal(0, beast.state);
+		C<MoveJeep>("Pickup").enabled = false;
+		Move("Sniper1", beast.transform.position.x, 1.5f, beast.transform.position.z - 12);
+		Engine.Run(1);
+		Assert.Equal(0, SinkAfterASecondLift("FreeBeast15"));
+		beast.wild = true;
+		Move("Sniper1", beast.transform.position.x, 1.5f, beast.transform.position.z - 2);
+		Engine.Run(0.5f);
+		Assert.Equal(new[] { "bite" }, C<AudioSource>("FreeBeast15").played);
 	}
 
 	[Fact]
@@ -328,6 +367,7 @@ public class JobTests : GameTest
 		Engine.Run(1);
 		Assert.InRange(Vector3.Distance(from, deer.transform.position), 4, 5.1f);
 		Assert.True(C<Animation>("Deer1_0").IsPlaying("Run"));
+		Assert.Equal(0, SinkAfterASecondLift("Deer1_0"));
 	}
 
 	[Fact]

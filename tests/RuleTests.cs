@@ -116,7 +116,7 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void Spawner_NeverReusesAWaypoint()
+	public void Spawner_ReusesNoWaypointUntilEachIsUsed()
 	{
 		Play(1);
 		AnimalSpawner spawner = C<AnimalSpawner>("AnimalSpawner");
@@ -126,6 +126,8 @@ public class RuleTests : GameTest
 		var route = C<WaypointGroup>("Waypoints").wayPoints;
 		var used = Engine.All.Where(o => o.name == "DeerPrefab(Clone)").Select(o => route.IndexOf(o.GetComponent<DeerMovement>().currWayPoint) - 1);
 		Assert.Equal(new[] { 0, 1, 2, 3 }, used.OrderBy(i => i));
+		spawner.SpawnAnimal(O("DeerPrefab"), 1);
+		Assert.Equal(7, LevelManager.deers);
 	}
 
 	[Fact]
