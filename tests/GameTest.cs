@@ -50,6 +50,19 @@ public abstract class GameTest
 
 	protected static void Move(string name, float x, float y, float z) { O(name).transform.position = new Vector3(x, y, z); }
 
+	/// <summary>After its roar, a predator that reaches the player bites once, then again
+	/// attackTime (1.5 s) later with a follow-up attack, 20 damage each.</summary>
+	protected static void BitesOnceThenAgain(string name)
+	{
+		Engine.Run(3.5f);
+		Assert.Equal(new[] { "roar", "bite" }, C<AudioSource>(name).played);
+		Assert.Equal(80, Health);
+		Engine.Run(1.5f);
+		Assert.Equal(new[] { "roar", "bite", "bite" }, C<AudioSource>(name).played);
+		Assert.True(C<Animation>(name).IsPlaying("attack2"));
+		Assert.Equal(60, Health);
+	}
+
 	/// <summary>Lifts a body 3 units and checks that it lands on the ground, then lifts it again and
 	/// returns how far it sinks on the next frame: 0 when landing ended the first fall.</summary>
 	protected static float SinkAfterASecondLift(string name)

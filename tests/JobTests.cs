@@ -266,13 +266,7 @@ public class JobTests : GameTest
 		Assert.Equal(0, SinkAfterASecondLift("Bear15"));
 		Vector3 bear = O("Bear15").transform.position;
 		Move("Sniper1", bear.x + 12, 1.5f, bear.z);
-		Engine.Run(3.5f);
-		Assert.Equal(new[] { "roar", "bite" }, C<AudioSource>("Bear15").played);
-		Assert.Equal(80, Health);
-		Engine.Run(1.5f);
-		Assert.Equal(new[] { "roar", "bite", "bite" }, C<AudioSource>("Bear15").played);
-		Assert.True(C<Animation>("Bear15").IsPlaying("attack2"));
-		Assert.Equal(60, Health);
+		BitesOnceThenAgain("Bear15");
 	}
 
 	[Fact]
@@ -292,13 +286,7 @@ public class JobTests : GameTest
 			Assert.True(poses.IsPlaying("idle"));
 		}
 		Move("Sniper1", -4, 1.5f, 38);
-		Engine.Run(3.5f);
-		Assert.Equal(new[] { "roar", "bite" }, C<AudioSource>("Lion4_0").played);
-		Assert.Equal(80, Health);
-		Engine.Run(1.5f);
-		Assert.Equal(new[] { "roar", "bite", "bite" }, C<AudioSource>("Lion4_0").played);
-		Assert.True(C<Animation>("Lion4_0").IsPlaying("attack2"));
-		Assert.Equal(60, Health);
+		BitesOnceThenAgain("Lion4_0");
 	}
 
 	[Fact]
@@ -315,12 +303,7 @@ public class JobTests : GameTest
 		Assert.Equal(0, SinkAfterASecondLift("Beast2"));
 		Assert.Equal(100, Health);
 		Move("Sniper1", 4, 1.5f, 42);
-		Engine.Run(3.5f);
-		Assert.Equal(new[] { "roar", "bite" }, C<AudioSource>("Beast0").played);
-		Assert.Equal(80, Health);
-		Engine.Run(1.5f);
-		Assert.Equal(new[] { "roar", "bite", "bite" }, C<AudioSource>("Beast0").played);
-		Assert.Equal(60, Health);
+		BitesOnceThenAgain("Beast0");
 	}
 
 	[Fact]
