@@ -13,7 +13,7 @@ public class AnimalMovementFree : MonoBehaviour
 	public WaypointGroup waypointGroup;
 	public Transform currWayPoint;
 	public AudioClip[] animalSounds;
-	[UnityEngine.TooltipAttribute("Minimum Distance to the current way point")]
+	[Tooltip("Minimum Distance to the current way point")]
 	public float minDist;
 	public string[] IdlePose;
 	public string[] attackAnimations;
@@ -59,9 +59,9 @@ public class AnimalMovementFree : MonoBehaviour
 	//Start function
 	void Start ()
 	{
-		characterController =(CharacterController)GetComponent(typeof(CharacterController));
+		characterController = GetComponent<CharacterController>();
 		// Takes the first WaypointGroup found, so every animal shares one route if several exist.
-		waypointGroup = FindObjectOfType(typeof(WaypointGroup)) as WaypointGroup;
+		waypointGroup = FindObjectOfType<WaypointGroup>();
 		once = false;
 		if(GameObject.FindGameObjectWithTag("Player"))
 		{

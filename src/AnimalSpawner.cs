@@ -21,7 +21,7 @@ public class AnimalSpawner : MonoBehaviour
             spawnPosition = waypointGroup.wayPoints[GetSpawnPoint()];
 
             // Spawns two units above the waypoint.
-            GameObject deer = Instantiate(animal, new Vector3(spawnPosition.position.x, spawnPosition.position.y+2, spawnPosition.position.z), spawnPosition.rotation) as GameObject;
+            GameObject deer = Instantiate(animal, new Vector3(spawnPosition.position.x, spawnPosition.position.y+2, spawnPosition.position.z), spawnPosition.rotation);
             LevelManager.deers++;
             deer.SendMessage("SetCurrWayPointIndex", waypointGroup.wayPoints.IndexOf(spawnPosition));
         }

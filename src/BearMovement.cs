@@ -65,7 +65,7 @@ public class BearMovement : MonoBehaviour
 	void Start ()
     {
 		characterController = GetComponent<CharacterController> ();
-		waypointGroup =(WaypointGroup) FindObjectOfType (typeof(WaypointGroup));
+		waypointGroup = FindObjectOfType<WaypointGroup> ();
 		once = false;
 		if (GameObject.FindGameObjectWithTag ("Player")) {
 			playerTarget = GameObject.FindGameObjectWithTag ("Player");

@@ -32,7 +32,7 @@ public class DeerMovement : MonoBehaviour
     void Start ()
     {
         characterController = GetComponent<CharacterController> ();
-        waypointGroup =(WaypointGroup) FindObjectOfType (typeof(WaypointGroup));
+        waypointGroup = FindObjectOfType<WaypointGroup> ();
         once = false;
     }
 

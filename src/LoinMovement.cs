@@ -64,7 +64,7 @@ public class LoinMovement : MonoBehaviour
     {
 		
 		characterController = GetComponent<CharacterController> ();
-		waypointGroup =(WaypointGroup) FindObjectOfType (typeof(WaypointGroup));
+		waypointGroup = FindObjectOfType<WaypointGroup> ();
 		once = false;
 		if (GameObject.FindGameObjectWithTag ("Player")) {
 						playerTarget = GameObject.FindGameObjectWithTag ("Player");

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class WaypointGroup : MonoBehaviour {
 	 private new Transform transform;
-	[UnityEngine.TooltipAttribute("True if waypoints in this group and lines between them should be drawn in editor.")]
+	[Tooltip("True if waypoints in this group and lines between them should be drawn in editor.")]
 	public bool drawWaypoints = true;
 	
 	[HideInInspector]
