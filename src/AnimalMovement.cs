@@ -42,7 +42,6 @@ public class AnimalMovement : MonoBehaviour
 
 	private float timer;
 	private Vector3 moveDirection;
-	private Animation anim;
 	private float fallvelocity;
 	private CharacterController characterController;
 	private int tempAttack;
@@ -196,8 +195,7 @@ public class AnimalMovement : MonoBehaviour
 				switch(state)
 				{
 				case 0:
-					anim = animationComponent;
-					anim[RunPose].speed = 0.9f;
+					animationComponent[RunPose].speed = 0.9f;
 					animationComponent.CrossFade(RunPose,0.3f);
 					Vector3 deltoMag = (playerTarget.transform.position-transform.position).normalized;
 					moveDirection = Vector3.Lerp(moveDirection,deltoMag, Time.deltaTime*Slip);
@@ -207,10 +205,9 @@ public class AnimalMovement : MonoBehaviour
 					timer-=Time.deltaTime;
 					if(once == false)
 					{
-						anim = animationComponent;
 						// The first hit uses attackAnimations[0] and deals damage at once. Later
 						// hits repeat every attackTime seconds.
-						anim[attackAnimations[0]].speed = 0.95f;
+						animationComponent[attackAnimations[0]].speed = 0.95f;
 						animationComponent.Play(attackAnimations[0], PlayMode.StopAll);
 						once = true;
 						timer = attackTime;
@@ -221,11 +218,10 @@ public class AnimalMovement : MonoBehaviour
 					if(timer <= 0)
 					{
 						timer = attackTime;
-						anim = animationComponent;
 						// Later hits draw from indices 1 to Length-1, so attackAnimations needs at
 						// least two entries. animalSounds needs at least two as well.
 						tempAttack = Random.Range(1,attackAnimations.Length);
-						anim[attackAnimations[tempAttack]].speed = 0.75f;
+						animationComponent[attackAnimations[tempAttack]].speed = 0.75f;
 						animationComponent.CrossFade(attackAnimations[tempAttack],0.3f);
 						audioSource.PlayOneShot(animalSounds[1]);
 						playerTarget.GetComponent<SelfDamage>().Damage(playerDamage);
@@ -313,8 +309,7 @@ public class AnimalMovement : MonoBehaviour
 				if(timer <= 0)
 				{
 					timer = attackTime;
-					anim = animationComponent;
-					anim[preyAttackAnim].speed = 0.7f;
+					animationComponent[preyAttackAnim].speed = 0.7f;
 					animationComponent.Play(preyAttackAnim, PlayMode.StopAll);
 					audioSource.PlayOneShot(animalSounds[1]);
 					// Lowers volume during the kill. Entering attack mode restores it to 1.

@@ -42,7 +42,6 @@ public class AnimalMovementFree : MonoBehaviour
 
 	private float timer;
 	private Vector3 moveDirection;
-	private Animation anim;
 	private float fallvelocity;
 	private CharacterController characterController;
 	private int tempAttack;
@@ -184,8 +183,7 @@ public class AnimalMovementFree : MonoBehaviour
 				switch(state)
 				{
 				case 0:
-					anim = animationComponent;
-					anim[RunPose].speed = 0.9f;
+					animationComponent[RunPose].speed = 0.9f;
 					animationComponent.CrossFade(RunPose,0.3f);
 					Vector3 deltoMag = (playerTarget.transform.position-transform.position).normalized;
 					moveDirection = Vector3.Lerp(moveDirection,deltoMag, Time.deltaTime*Slip);
@@ -195,8 +193,7 @@ public class AnimalMovementFree : MonoBehaviour
 					timer-=Time.deltaTime;
 					if(once == false)
 					{
-						anim = animationComponent;
-						anim[attackAnimations[0]].speed = 0.95f;
+						animationComponent[attackAnimations[0]].speed = 0.95f;
 						animationComponent.Play(attackAnimations[0], PlayMode.StopAll);
 						once = true;
 						timer = attackTime;
@@ -207,11 +204,10 @@ public class AnimalMovementFree : MonoBehaviour
 					if(timer <= 0)
 					{
 						timer = attackTime;
-						anim = animationComponent;
 						// Later hits draw from indices 1 to Length-1, so attackAnimations needs at
 						// least two entries.
 						tempAttack = Random.Range(1,attackAnimations.Length);
-						anim[attackAnimations[tempAttack]].speed = 0.75f;
+						animationComponent[attackAnimations[tempAttack]].speed = 0.75f;
 						animationComponent.CrossFade(attackAnimations[tempAttack],0.3f);
 						audioSource.PlayOneShot(animalSounds[1]);
 						playerTarget.GetComponent<SelfDamage>().Damage(playerDamage);
@@ -294,8 +290,7 @@ public class AnimalMovementFree : MonoBehaviour
 				if(timer <= 0)
 				{
 					timer = attackTime;
-					anim = animationComponent;
-					anim[preyAttackAnim].speed = 0.7f;
+					animationComponent[preyAttackAnim].speed = 0.7f;
 					animationComponent.Play(preyAttackAnim, PlayMode.StopAll);
 					audioSource.PlayOneShot(animalSounds[1]);
 					audioSource.volume = 0.1f;

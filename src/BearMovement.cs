@@ -8,7 +8,6 @@ using UnityEngine;
 public class BearMovement : MonoBehaviour
 {
     Vector3 moveDirection;
-	Animation anim;
     public float moveSpeed;
 	public float runSpeed;
     public float GravityMult = 1;
@@ -201,8 +200,7 @@ public class BearMovement : MonoBehaviour
 			switch (state)
 			{
 			case 0:		
-				anim = animationComponent;
-				anim[RunPose].speed = 0.95f;
+				animationComponent[RunPose].speed = 0.95f;
 				animationComponent.CrossFade(RunPose,0.3f);
 				var moveTowards = ((playerTarget.transform.position -transform.position).normalized);
 				moveDirection = Vector3.Lerp(moveDirection, moveTowards , Time.deltaTime * Slip);
@@ -215,8 +213,7 @@ public class BearMovement : MonoBehaviour
 				if(!once)
 				{
 
-					anim = animationComponent;
-					anim[attackAnimations[0]].speed = 0.95f;
+					animationComponent[attackAnimations[0]].speed = 0.95f;
 					animationComponent.Play(attackAnimations[0],PlayMode.StopAll);
 					once = true;
 					timer = attackTime;
@@ -228,11 +225,10 @@ public class BearMovement : MonoBehaviour
 				if(timer <= 0)
 				{
 					timer= attackTime;
-					anim = animationComponent;
 					// Follow-up attacks draw from index 1 upward, so attackAnimations needs at
 					// least two entries. loinSounds also needs at least two clips.
 					tempAttack = Random.Range(1,attackAnimations.Length);
-					anim[attackAnimations[tempAttack]].speed = 0.95f;
+					animationComponent[attackAnimations[tempAttack]].speed = 0.95f;
 					animationComponent.CrossFade(attackAnimations[tempAttack],0.3f);
 					audioSource.PlayOneShot(loinSounds[1]);	
 
@@ -299,8 +295,7 @@ public class BearMovement : MonoBehaviour
 				// returns null and the call throws.
 				if (timer <= 0) {
 					timer = attackTime;
-					anim = animationComponent;
-					anim [preyAttackAnim].speed = 0.7f;
+					animationComponent [preyAttackAnim].speed = 0.7f;
 					animationComponent.Play (preyAttackAnim, PlayMode.StopAll);
 					audioSource.PlayOneShot (loinSounds [1]);	
 					audioSource.volume = 0.1f;

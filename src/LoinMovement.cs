@@ -8,7 +8,6 @@ using UnityEngine;
 public class LoinMovement : MonoBehaviour
 {
     Vector3 moveDirection;
-	Animation anim;
     public float moveSpeed;
 	public float runSpeed;
     public float GravityMult = 1;
@@ -197,8 +196,7 @@ public class LoinMovement : MonoBehaviour
 			switch (state)
 			{
 			    case 0:
-				anim = animationComponent;
-				anim[RunPose].speed = 0.9f;
+				animationComponent[RunPose].speed = 0.9f;
 				animationComponent.CrossFade(RunPose,0.3f);
 				var moveTowards = ((playerTarget.transform.position -transform.position).normalized);
 				moveDirection = Vector3.Lerp(moveDirection, moveTowards , Time.deltaTime * Slip);
@@ -210,8 +208,7 @@ public class LoinMovement : MonoBehaviour
 				// re-armed only by running (state 0).
 				if(!once)
 				{
-					anim = animationComponent;
-					anim[attackAnimations[0]].speed = 0.95f;
+					animationComponent[attackAnimations[0]].speed = 0.95f;
 					animationComponent.Play(attackAnimations[0],PlayMode.StopAll);
 					once = true;
 					timer = attackTime;
@@ -221,11 +218,10 @@ public class LoinMovement : MonoBehaviour
 				if(timer <= 0)
 				{
 					timer= attackTime;
-					anim = animationComponent;
 					// Follow-up attacks pick from index 1 upward, so attackAnimations needs at
 					// least two entries. loinSounds also needs two clips.
 					tempAttack = Random.Range(1,attackAnimations.Length);
-					anim[attackAnimations[tempAttack]].speed = 0.75f;
+					animationComponent[attackAnimations[tempAttack]].speed = 0.75f;
 					animationComponent.CrossFade(attackAnimations[tempAttack],0.3f);
 					audioSource.PlayOneShot(loinSounds[1]);	
 
@@ -292,8 +288,7 @@ public class LoinMovement : MonoBehaviour
 				// 0.1 and messages GUI_Manager. That object must exist or the call throws.
 				if (timer <= 0) {
 					timer = attackTime;
-					anim = animationComponent;
-					anim [preyAttackAnim].speed = 0.7f;
+					animationComponent [preyAttackAnim].speed = 0.7f;
 					animationComponent.Play (preyAttackAnim, PlayMode.StopAll);
 					audioSource.PlayOneShot (loinSounds [1]);	
 					audioSource.volume = 0.1f;

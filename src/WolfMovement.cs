@@ -353,7 +353,6 @@ public float playerDamage ;
 
 private float timer;
 Vector3 moveDirection;
-Animation anim;
 float fallvelocity;
 CharacterController characterController;
 int tempAttack;
@@ -547,9 +546,8 @@ void RunningAndAttacking()
 				if(timer <=0)
 				{
 				timer = attackTime;
-				anim =animationComponent;
 				tempAttack =Random.Range(0,attackAnimations.Length);
-				anim[attackAnimations[tempAttack]].speed =0.75f;
+				animationComponent[attackAnimations[tempAttack]].speed =0.75f;
 				animationComponent.CrossFade(attackAnimations[tempAttack],0.3f);
 				audioSource.PlayOneShot(wolfSounds[1]);
 				playerTarget.GetComponent<SelfDamage>().Damage(playerDamage);
@@ -634,8 +632,7 @@ void Following()
 				if(timer<=0)
 				{
 				timer = attackTime;
-				anim =animationComponent;
-				anim[preyAttackAnim].speed= 0.7f;
+				animationComponent[preyAttackAnim].speed= 0.7f;
 				animationComponent.Play(preyAttackAnim,PlayMode.StopSameLayer);
 				
 				audioSource.PlayOneShot(wolfSounds[1]);
