@@ -116,8 +116,7 @@ public class AnimalMovement : MonoBehaviour
 				{
 					// Reaching a waypoint zeroes timethink, so next frame picks the new waypoint
 					// and re-rolls walk or rest.
-					timethink = 1;
-					timethink--;
+					timethink = 0;
 					if(currWayPointIndex >= waypointGroup.wayPoints.Count - 1)
 					{
 						currWayPointIndex = 0;

@@ -105,8 +105,7 @@ public class AnimalMovementFree : MonoBehaviour
 
 			if(Vector3.Distance(currWayPoint.position,transform.position) <= minDist)
 			{
-				timethink = 1;
-				timethink--;
+				timethink = 0;
 				if(currWayPointIndex >= waypointGroup.wayPoints.Count - 1)
 				{
 					currWayPointIndex = 0;

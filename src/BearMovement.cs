@@ -115,8 +115,7 @@ public class BearMovement : MonoBehaviour
                 {
                     // Zeroing timethink makes the next frame draw a fresh plan aimed at the next
                     // waypoint. The index wraps to 0 after the last one.
-                    timethink = 1;
-                    timethink--;
+                    timethink = 0;
                     if (currWayPointIndex >= waypointGroup.wayPoints.Count - 1)
                     {
                         currWayPointIndex = 0;

@@ -60,8 +60,7 @@ public class DeerMovement : MonoBehaviour
             {
                 // Zeroing timethink makes the next frame draw a new plan toward the next waypoint.
                 // The index wraps to 0 after the last one.
-                timethink = 1;
-                timethink--;
+                timethink = 0;
                 if (currWayPointIndex >= waypointGroup.wayPoints.Count - 1)
                 {
                     currWayPointIndex = 0;
@@ -75,8 +74,7 @@ public class DeerMovement : MonoBehaviour
             // next frame. once is never reset here, so this happens only once.
             if (running && !once)
             {
-                timethink = 1;
-                timethink--;
+                timethink = 0;
                 once = true;
             }
         }

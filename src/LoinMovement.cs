@@ -112,8 +112,7 @@ public class LoinMovement : MonoBehaviour
                 {
                     // Zeroing timethink forces a new plan next frame toward the next waypoint. The
                     // index wraps to 0 after the last one.
-                    timethink = 1;
-                    timethink--;
+                    timethink = 0;
                     if (currWayPointIndex >= waypointGroup.wayPoints.Count - 1)
                     {
                         currWayPointIndex = 0;

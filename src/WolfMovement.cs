@@ -442,8 +442,7 @@ void WallkingAndInsameMovement()
 		if(Vector3.Distance(currWayPoint.position,transform.position)<=minDist)
 			{
 		   // if the wolf is too close to the current way point, it moves on to the next one in the array.
-		   timethink =1;
-			timethink--;
+		   timethink =0;
 		   
 		   // Wraps back to the first waypoint after the last one.
 		   if(currWayPointIndex >=waypointGroup.wayPoints.Count-1)
