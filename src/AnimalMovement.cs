@@ -136,10 +136,10 @@ public class AnimalMovement : MonoBehaviour
 			{
 			case 0:
 				animationComponent.CrossFade(walkPose,0.3f);
-				Quaternion charloc1 = Quaternion.LookRotation((currWayPoint.position-transform.position).normalized);
-				transform.rotation = Quaternion.Lerp(transform.rotation,charloc1,Time.deltaTime * 5);
-				Vector3 deltoMag = (currWayPoint.position-transform.position).normalized;
-				moveDirection = Vector3.Lerp(moveDirection,deltoMag, Time.deltaTime*Slip);
+				Quaternion lookrotation = Quaternion.LookRotation((currWayPoint.position-transform.position).normalized);
+				transform.rotation = Quaternion.Lerp(transform.rotation,lookrotation,Time.deltaTime * 5);
+				Vector3 targetDirection = (currWayPoint.position-transform.position).normalized;
+				moveDirection = Vector3.Lerp(moveDirection,targetDirection, Time.deltaTime*Slip);
 				break;
 			case 1:
 				// IdlePose must hold at least one name or this indexing throws.
@@ -196,8 +196,8 @@ public class AnimalMovement : MonoBehaviour
 				case 0:
 					animationComponent[RunPose].speed = 0.9f;
 					animationComponent.CrossFade(RunPose,0.3f);
-					Vector3 deltoMag = (playerTarget.transform.position-transform.position).normalized;
-					moveDirection = Vector3.Lerp(moveDirection,deltoMag, Time.deltaTime*Slip);
+					Vector3 targetDirection = (playerTarget.transform.position-transform.position).normalized;
+					moveDirection = Vector3.Lerp(moveDirection,targetDirection, Time.deltaTime*Slip);
 					once = false;
 					break;
 				case 1:
@@ -238,10 +238,10 @@ public class AnimalMovement : MonoBehaviour
 				// of facing the player.
 				isGrounded = GroundChecking();
 				GetComponentInChildren<Animation>().CrossFade(RunPose,0.3f);
-				Quaternion charloc1 = Quaternion.LookRotation((currWayPoint.position-transform.position).normalized);
-				transform.rotation = Quaternion.Lerp(transform.rotation,charloc1,Time.deltaTime * 5);
-				Vector3 deltoMag = (currWayPoint.position-transform.position).normalized;
-				moveDirection = Vector3.Lerp(moveDirection,deltoMag, Time.deltaTime*Slip);
+				Quaternion lookrotation = Quaternion.LookRotation((currWayPoint.position-transform.position).normalized);
+				transform.rotation = Quaternion.Lerp(transform.rotation,lookrotation,Time.deltaTime * 5);
+				Vector3 targetDirection = (currWayPoint.position-transform.position).normalized;
+				moveDirection = Vector3.Lerp(moveDirection,targetDirection, Time.deltaTime*Slip);
 				if(Vector3.Distance(currWayPoint.position,transform.position) <= minDist)
 					{
 						if(currWayPointIndex >= waypointGroup.wayPoints.Count - 1)
@@ -299,8 +299,8 @@ public class AnimalMovement : MonoBehaviour
 			{
 			case 0:
 				animationComponent.CrossFade(walkPose,0.3f);
-				Vector3 deltoMag = (preyTarget.transform.position-transform.position).normalized;
-				moveDirection = Vector3.Lerp(moveDirection,deltoMag, Time.deltaTime*Slip);
+				Vector3 targetDirection = (preyTarget.transform.position-transform.position).normalized;
+				moveDirection = Vector3.Lerp(moveDirection,targetDirection, Time.deltaTime*Slip);
 				once = false;
 				break;
 			case 1:

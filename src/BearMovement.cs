@@ -138,10 +138,10 @@ public class BearMovement : MonoBehaviour
 				var rot = Quaternion.LookRotation((currWayPoint.position -transform.position).normalized);
 
                         transform.rotation = Quaternion.Lerp(transform.rotation, rot, Time.deltaTime * 5);
-                        var am = ((currWayPoint.position - transform.position).normalized);
+                        var targetDirection = ((currWayPoint.position - transform.position).normalized);
                         // Steering eases toward the waypoint. With Slip 10 at 60 fps, each frame
                         // covers about a sixth of the remaining turn.
-                        moveDirection = Vector3.Lerp(moveDirection, am, Time.deltaTime * Slip);
+                        moveDirection = Vector3.Lerp(moveDirection, targetDirection, Time.deltaTime * Slip);
                     break;
 
                 case 1:

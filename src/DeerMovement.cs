@@ -98,8 +98,8 @@ public class DeerMovement : MonoBehaviour
                 var rot = Quaternion.LookRotation((currWayPoint.position -transform.position).normalized);
 
                         transform.rotation = Quaternion.Lerp(transform.rotation, rot, Time.deltaTime * 5);
-                        var am = ((currWayPoint.position - transform.position).normalized);
-                        moveDirection = Vector3.Lerp(moveDirection, am, Time.deltaTime * Slip);
+                        var targetDirection = ((currWayPoint.position - transform.position).normalized);
+                        moveDirection = Vector3.Lerp(moveDirection, targetDirection, Time.deltaTime * Slip);
                     break;
 
                 case 1:

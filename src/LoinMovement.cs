@@ -135,10 +135,10 @@ public class LoinMovement : MonoBehaviour
 				var rot = Quaternion.LookRotation((currWayPoint.position -transform.position).normalized);
 
                         transform.rotation = Quaternion.Lerp(transform.rotation, rot, Time.deltaTime * 5);
-                        var am = ((currWayPoint.position - transform.position).normalized);
+                        var targetDirection = ((currWayPoint.position - transform.position).normalized);
                         // With Slip 10 at 60 fps, moveDirection covers about a sixth of the
                         // remaining turn toward the waypoint each frame.
-                        moveDirection = Vector3.Lerp(moveDirection, am, Time.deltaTime * Slip);
+                        moveDirection = Vector3.Lerp(moveDirection, targetDirection, Time.deltaTime * Slip);
                     break;
 
                 case 1:
