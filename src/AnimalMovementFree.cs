@@ -342,7 +342,7 @@ public class AnimalMovementFree : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets the target to the waypoint after n. Line 510 indexes with it unwrapped, so n must be
+	/// Sets the target to the waypoint after n. The index is used without wrapping, so n must be
 	/// below wayPoints.Count - 1.
 	/// </summary>
 	public void SetCurrWayPointIndex(int n)
