@@ -18,10 +18,10 @@ public class GameManagerScript : MonoBehaviour
     public GameObject deerImg, timer, fire1, fire2, holdButton, pauseButton,actionCam;
     public GameObject PauseMenuPanel, gameOverPanel,levelCompletePanel;
 
-    bool once, onceee,LvlOnce,LvlOnce1,levelCompleted,preyDeath,preydeathSound;
+    bool once, gameOverOnce,LvlOnce,LvlInvokeOnce,levelCompleted,preyDeath,preydeathSound;
     Vector3 plyrStartpos;
 	public GameObject musicButton2,musicOff,musicOn;
-	bool musc;
+	bool muted;
     void OnApplicationPause(bool pauseStatus)
     {
 
@@ -48,7 +48,7 @@ public class GameManagerScript : MonoBehaviour
         preyDeath = false;
         once = false;
         LvlOnce = false;
-        LvlOnce1 = false;
+        LvlInvokeOnce = false;
         levelCompleted = false;
         plyrStartpos = GameObject.FindWithTag("Player").transform.position;
         GoogleMobileAdsScript.Instance.RequestInterstitial();
@@ -59,11 +59,11 @@ public class GameManagerScript : MonoBehaviour
     {
         if (SelfDamage.gameOver || Timer.timeOver || preyDeath)
         {
-            // onceee makes the flag-driven GameOver run only once. The triggers call GameOver
+            // gameOverOnce makes the flag-driven GameOver run only once. The triggers call GameOver
             // directly and are not limited by it.
-            if (!onceee)
+            if (!gameOverOnce)
             {
-                onceee = true;
+                gameOverOnce = true;
                 GameOver();
             }
         }
@@ -72,13 +72,13 @@ public class GameManagerScript : MonoBehaviour
             PauseMenu();
         }
 
-        if (LevelManager.deers <= 0 && !LvlOnce1 && LevelManager.levelsActivated)
+        if (LevelManager.deers <= 0 && !LvlInvokeOnce && LevelManager.levelsActivated)
         {
-            // Invoke runs on scaled time, so a pause holds back this 3 second delay. LvlOnce1
+            // Invoke runs on scaled time, so a pause holds back this 3 second delay. LvlInvokeOnce
             // stops it being scheduled again every frame.
             Invoke("LevelCompleted", 3);
             FindObjectOfType<Gun>().Zooming = false;
-            LvlOnce1 = true;
+            LvlInvokeOnce = true;
         }
         if (levelCompleted && !LvlOnce)
         {
@@ -205,9 +205,9 @@ public class GameManagerScript : MonoBehaviour
         LevelManager.levelsActivated = true;
     }
 
-    public void closePanel(GameObject ths)
+    public void closePanel(GameObject panel)
     {
-        ths.SetActive(false);
+        panel.SetActive(false);
     }
 
     public void PreyDeath()
@@ -232,9 +232,9 @@ public class GameManagerScript : MonoBehaviour
     }
 	public void MusicToggle()
 	{
-		// musc set to true means muted. AudioListener.volume affects all audio.
-		musc=!musc;
-		if(musc)
+		// AudioListener.volume affects all audio.
+		muted=!muted;
+		if(muted)
 		{
 			musicOff.SetActive (false);
 			musicOn.SetActive (true);
