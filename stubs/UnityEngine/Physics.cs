@@ -69,15 +69,12 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public class ControllerColliderHit
 	{
 		public Collider collider;
-		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 	}
 
@@ -85,7 +82,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics
@@ -111,7 +107,7 @@ namespace UnityEngine
 				Bounds b = c.bounds;
 				float d = b.Enter(origin, dir);
 				if (b.Contains(origin) || d < 0 || d > maxDistance || d >= hit.distance) continue;
-				hit = new RaycastHit { collider = c, distance = d, point = origin + dir * d };
+				hit = new RaycastHit { collider = c, distance = d };
 			}
 			return hit.collider != null;
 		}

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
 	public class Image : Behaviour
 	{
 		public float fillAmount = 1;
-		public Color color = new Color(1, 1, 1, 1);
 	}
 
 	public class Button : Behaviour { }
